@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace FlyingWormConsole3
+{
+	/// <summary>
+	/// Keeps the component's settings, but in this build it only logs that the remote server is
+	/// off.
+	/// </summary>
+	public class ConsoleProRemoteServer : MonoBehaviour
+    {
+        public bool useNATPunch;
+        public int port = 51000;
+
+
+        public void Awake()
+        {
+            Debug.Log( "Console Pro Remote Server is disabled in release mode, please use a Development build or define DEBUG to use it" );
+        }
+    }
+}
