@@ -26,6 +26,7 @@ public class ComicScript : MonoBehaviour
         // Throws if dialougText is unassigned; an empty file still yields one empty sentence.
         Debug.Log(sentences[0]);
         InitComic(curLevel);
+        ShowText();
     }
 
     public void InitComic(int _curLevel)
@@ -60,6 +61,8 @@ public class ComicScript : MonoBehaviour
     private void ShowText()
     {
         string[] dialogues = dialougText.text.Split('\n');
+        if (dialougId < dialogues.Length)
+            writer.text = dialogues[dialougId];
     }
 
     // Update is called once per frame
@@ -68,8 +71,7 @@ public class ComicScript : MonoBehaviour
        
         if(Input.GetMouseButtonDown(0))
         {
-            
-            
+            OnClickComic();
         }
     }
 
@@ -77,7 +79,7 @@ public class ComicScript : MonoBehaviour
     void OnClickComic()
     {
         dialougId++;
-        
+        ShowText();
     }
 
 
