@@ -191,7 +191,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<object, object> map)
         {
-            GameObject copy = new GameObject(source.name) { tag = source.tag, activeSelf = source.activeSelf };
+            GameObject copy = new GameObject(source.name) { tag = source.tag, active = source.active };
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.transform.localPosition = source.transform.localPosition;

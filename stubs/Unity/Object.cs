@@ -53,7 +53,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelf = true, kept, prefab;
+        internal bool active = true, kept, prefab;
         public string tag = "Untagged";
         public Transform transform { get; }
         public GameObject gameObject { get { return this; } }
@@ -74,9 +74,11 @@ namespace UnityEngine
 
         internal bool InScene { get { return !destroyed && !transform.root.gameObject.prefab; } }
 
+        public bool activeSelf { get { return active; } }
+
         public bool activeInHierarchy
         {
-            get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -98,7 +100,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            activeSelf = value;
+            active = value;
             Engine.Refresh(this);
         }
 
