@@ -203,8 +203,8 @@ public static class Host
         Person person = go.GetComponent<Person>();
         if (person != null)
         {
-            s.AppendLine(": #" + person.txt_Rank.text + " " + person.txt_Name.text + " level " + person.txt_CurrentLevel.text + " score " + person.txt_Score.text
-                + " stars " + person.txt_Star.text + " [" + person.rankLvlMark.sprite?.name + ", " + person.personBg.sprite?.name + "] place " + -go.transform.localPosition.y);
+            string values = person.txt_Score.text == "" ? " level " + person.txt_CurrentLevel.text : " score " + person.txt_Score.text + " stars " + person.txt_Star.text;
+            s.AppendLine(": #" + person.txt_Rank.text + " " + person.txt_Name.text + values + " [" + person.rankLvlMark.sprite?.name + ", " + person.personBg.sprite?.name + "] place " + -go.transform.localPosition.y);
             return;
         }
         if (go.GetComponent<Text>() != null) s.Append(": " + go.GetComponent<Text>().text);

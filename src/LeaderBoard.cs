@@ -76,6 +76,10 @@ public class LeaderBoard : MonoBehaviour
 
     private void CleanPersonsPanel()
     {
+        // The tag search finds active rows only, so both tabs are shown while the old rows are
+        // removed; OnEnable switches to the level tab right after.
+        leaderBoardUI.scoreRankUI.SetActive(true);
+        leaderBoardUI.levelRankUI.SetActive(true);
         GameObject[] tg = GameObject.FindGameObjectsWithTag("personPanel");
         for (int a = 0; a < tg.Length; a++)
         {
