@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Facebook.Unity;
 using UnityEngine;
 using Xunit;
@@ -53,6 +54,11 @@ public abstract class HostTest : IDisposable
         NetworkManager.dataManager.SetPlayerScore(level, score);
         NetworkManager.dataManager.SetStars(stars, level);
         Host.Run();
+    }
+
+    protected static Person[] Rows(Transform root)
+    {
+        return Enumerable.Range(0, root.childCount).Select(i => root.GetChild(i).GetComponent<Person>()).OrderBy(p => p.info.rank).ToArray();
     }
 
     protected static string Write(string text)

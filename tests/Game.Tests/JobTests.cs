@@ -152,11 +152,6 @@ public class JobTests : HostTest
         Assert.Equal(new[] { "1 950 4", "2 100 1" }, Rows(ui.ScoreRankRoot).Select(p => p.txt_Rank.text + " " + p.txt_Score.text + " " + p.txt_Star.text));
     }
 
-    protected static Person[] Rows(Transform root)
-    {
-        return Enumerable.Range(0, root.childCount).Select(i => root.GetChild(i).GetComponent<Person>()).OrderBy(p => p.info.rank).ToArray();
-    }
-
     [Fact]
     public void TopUpFormSendsTheCodeAndShowsTheServersAnswer()
     {
