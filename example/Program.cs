@@ -2,6 +2,7 @@
 // turns each line of standard input into a click, a key or a button, and prints what the player sees.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using Facebook.Unity;
@@ -153,8 +154,8 @@ public static class Host
                 case "skip/1": GameObject.Find("Dialogue").GetComponent<DialogueManager>().OnSkip(); break;
                 case "dialogue/3":
                 case "comic/3":
-                    Scenes.level = int.Parse(w[1]);
-                    Scenes.file = w[2];
+                    Scenes.level = (int)uint.Parse(w[1]);
+                    Scenes.text = File.ReadAllText(w[2]);
                     PlayerPrefs.SetInt(w[0] == "comic" ? "CUR_LEVEL" : "DialogueLevel", Scenes.level);
                     SceneManager.LoadScene(w[0]);
                     break;
@@ -165,9 +166,14 @@ public static class Host
                     return false;
             }
         }
-        catch (FormatException)
+        catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException)
         {
             Console.WriteLine(Usage);
+            return false;
+        }
+        catch (IOException e)
+        {
+            Console.WriteLine(e.Message);
             return false;
         }
         Run();

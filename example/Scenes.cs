@@ -1,7 +1,6 @@
 // The host's scenes: the objects that the Unity scenes would hold, each with the fields that its scripts read.
 // Art is blank placeholders.
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using FlyingWormConsole3;
@@ -10,7 +9,7 @@ public static class Scenes
 {
     public static string version = "1.0";
     public static int level;
-    public static string file;
+    public static string text;
 
     public static GameObject canvas, popup, login, topUp, leaderBoard, notice;
 
@@ -192,7 +191,7 @@ public static class Scenes
         data.bgImages = Art("background", level + 1);
         data.chars = Art("character", level + 1);
         data.scriptFiles = new TextAsset[level + 1];
-        data.scriptFiles[level] = new TextAsset(File.ReadAllText(file));
+        data.scriptFiles[level] = new TextAsset(text);
         d.dialogueData = data;
         d.typeDelay = .1f;
         d.background = Picture("Background", root);
@@ -209,7 +208,7 @@ public static class Scenes
     {
         GameObject root = Make("Comic", null);
         ComicScript comic = root.AddComponent<ComicScript>();
-        comic.dialougText = new TextAsset(File.ReadAllText(file));
+        comic.dialougText = new TextAsset(text);
         comic.comics = new GameObject[5];
         for (int i = 0; i < comic.comics.Length; i++) comic.comics[i] = Picture("Comic" + (i + 1), root, Art("comic" + (i + 1))).gameObject;
         comic.writer = Label("Text", root);

@@ -157,6 +157,7 @@ public class RuleTests : HostTest
     public void LevelLeaderboardClearsTheSharedListOnlyOnTheLevelSelectPanel()
     {
         Login("100", "Alice");
+        NetworkManager.leadboardList.Clear();
         NetworkManager.leadboardList.Add(new LeadboardPlayerData());
         Get<List<LeadboardPlayerData>>(c => NetworkManager.friendsManager.GetLeadboardOnLevel(1, c));
         Assert.Single(NetworkManager.leadboardList);
