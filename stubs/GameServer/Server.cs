@@ -113,11 +113,12 @@ namespace GameServer
             if (route == "central")
             {
                 string version = (string)request["version"];
+                bool update = Older(version, latestVersion);
                 JObject central = new JObject
                 {
-                    ["result"] = Older(version, latestVersion) ? 1 : 0,
+                    ["result"] = update ? 1 : 0,
                     ["force_update"] = Older(version, minimumVersion),
-                    ["message"] = Older(version, latestVersion) ? "Version " + latestVersion + " is out. Please update." : "Up to date.",
+                    ["message"] = update ? "Version " + latestVersion + " is out. Please update." : "Up to date.",
                     ["link"] = "https://games.example/download",
                     ["central"] = "https://game-central.example/central",
                 };
@@ -126,7 +127,7 @@ namespace GameServer
             }
             if (route == "user_login") return Login(request);
             Player me = players.Find(p => p.bgid != null && p.bgid == (string)request["bgid"]);
-            if (me == null) return Route(route) ? new { result = 0, message = "Unknown player." } : null;
+            if (me == null) return Endpoints.Contains(route) ? new { result = 0, message = "Unknown player." } : null;
             switch (route)
             {
                 case "get_booster_and_gem":
@@ -195,8 +196,6 @@ namespace GameServer
             }
             return null;
         }
-
-        static bool Route(string route) { return Endpoints.Contains(route); }
 
         static int Keep(JToken sent, int current)
         {

@@ -56,7 +56,6 @@ namespace UnityEngine
         internal bool active = true, kept, prefab;
         public string tag = "Untagged";
         public Transform transform { get; }
-        public GameObject gameObject { get { return this; } }
 
         public GameObject(string name)
         {

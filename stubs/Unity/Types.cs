@@ -21,8 +21,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public struct Vector2
@@ -103,8 +101,6 @@ namespace UnityEngine
     {
         /// <summary>Every frame takes the same time, so runs don't depend on the machine's speed.</summary>
         public static float deltaTime { get { return 0.02f; } }
-
-        public static float time { get { return (float)Engine.time; } }
     }
 
     public static class Screen

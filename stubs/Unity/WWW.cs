@@ -47,8 +47,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isDone { get { return request.IsCompleted; } }
-
         internal void Wait() { request.Wait(); }
 
         public byte[] bytes { get { Wait(); return body; } }
