@@ -156,6 +156,7 @@ public class Central : MonoBehaviour {
 			friend_list = result.friend_list;
 			PlayerPrefs.SetString ("FRIEND_LIST", friend_list);
 			user_star_and_friend_by_stage_testing = result.user_star_and_friend_by_stage_testing;
+			PlayerPrefs.SetString ("USER_STAR_AND_FRIEND_BY_STAGE_TESTING", user_star_and_friend_by_stage_testing);
 			get_current_stage_by_player_id = result.get_current_stage_by_player_id;
 			PlayerPrefs.SetString ("GET_CURRENT_STAGE_BY_PLAYER_ID", get_current_stage_by_player_id);
 			privacy_policy = result.privacy_policy;
@@ -173,6 +174,7 @@ public class Central : MonoBehaviour {
 			notice_lists = result.notice_lists;
 			PlayerPrefs.SetString ("NOTIC_LIST", notice_lists);
 		}
+		www.Dispose ();
 	}
 
 	public void OnUpdate() {

@@ -68,5 +68,6 @@ public class FacebookManager : MonoBehaviour
             Texture2D texture = www.texture;
             image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
+        www.Dispose();
     }
 }

@@ -20,10 +20,7 @@ public class RalleZaCommonRequest
 	public string platform = "2";
 }
 
-/// <summary>
-/// Not marked Serializable; JsonUtility.FromJson still fills its public fields when a subclass is
-/// the target type.
-/// </summary>
+[System.Serializable]
 public class RalleZaCommonResult
 {
     public int result;

@@ -111,9 +111,17 @@ public class RalleZaWWW : MonoBehaviour
 			WWW cwww = new WWW ("https://game-central.example/central", centralBody, centralHeader);
 			yield return cwww;
 
-			// There is no error check on the central response; a failed fetch leaves updateResult
-			// null and the coroutine throws here.
+			// A failed fetch goes to the error callback, like a failed request below.
+			if (cwww.error != null)
+			{
+				LoginError centralError = new LoginError();
+				centralError.errorMsg = cwww.error.ToString();
+				cwww.Dispose();
+				error(centralError);
+				yield break;
+			}
 			UpdateResult updateResult = JsonUtility.FromJson<UpdateResult>(cwww.text);
+			cwww.Dispose();
 			Central.instance.central = updateResult.central;
 			PlayerPrefs.SetString ("CENTRAL", updateResult.central);
 			Central.instance.leaderboard = updateResult.leaderboard;
@@ -142,8 +150,8 @@ public class RalleZaWWW : MonoBehaviour
 			PlayerPrefs.SetString ("USER_STAR_AND_FRIEND_BY_STAGE", updateResult.user_star_and_friend_by_stage);
 			Central.instance.friend_list = updateResult.friend_list;
 			PlayerPrefs.SetString ("FRIEND_LIST", updateResult.friend_list);
-			// This is the one field that is not written to PlayerPrefs.
 			Central.instance.user_star_and_friend_by_stage_testing = updateResult.user_star_and_friend_by_stage_testing;
+			PlayerPrefs.SetString ("USER_STAR_AND_FRIEND_BY_STAGE_TESTING", updateResult.user_star_and_friend_by_stage_testing);
 			Central.instance.get_current_stage_by_player_id = updateResult.get_current_stage_by_player_id;
 			PlayerPrefs.SetString ("GET_CURRENT_STAGE_BY_PLAYER_ID", updateResult.get_current_stage_by_player_id);
 			Central.instance.privacy_policy = updateResult.privacy_policy;
@@ -189,6 +197,7 @@ public class RalleZaWWW : MonoBehaviour
         {
             LoginError e = new LoginError();
             e.errorMsg = www.error.ToString();
+            www.Dispose();
             error(e);
             yield break;
         }
@@ -198,6 +207,7 @@ public class RalleZaWWW : MonoBehaviour
         // Only transport errors are checked; a response that parses but carries a failing result
         // code still reaches the success callback.
         container.commonResult = JsonUtility.FromJson<TResult>(www.text);
+        www.Dispose();
         result((TResult)container.commonResult);
     }
 

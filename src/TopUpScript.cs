@@ -233,12 +233,19 @@ public class TopUpScript: MonoBehaviour
             resultText.text = "aiGjznfhjcif; atmifjrifygonf";
         }
 
-        // The server message always replaces the success text set above, and an error reply is
-        // parsed the same way.
-        RalleZaCommonResult commonResult = JsonUtility.FromJson<RalleZaCommonResult>(www.text);
+        // The server message replaces the success text set above, and an error reply is parsed the
+        // same way; a reply that is empty or not JSON shows the request's error instead.
+        RalleZaCommonResult commonResult = null;
+        try
+        {
+            commonResult = JsonUtility.FromJson<RalleZaCommonResult>(www.text);
+        }
+        catch (System.ArgumentException)
+        {
+        }
 
 
-        resultText.text =  commonResult.message;
+        resultText.text = commonResult != null ? commonResult.message : www.error;
 
 
         // OK appears only after the reply, so the player cannot leave the result view while the
@@ -246,6 +253,7 @@ public class TopUpScript: MonoBehaviour
         butOK.SetActive(true);
 
         Debug.Log(www.text);
+        www.Dispose();
     }
 
     public void OnCloseUI()

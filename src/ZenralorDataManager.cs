@@ -101,6 +101,7 @@ public class ZenralorDataManager : IDataManager
             stage_id = level.ToString(),
             status = "win"
         };
+        RalleZaApi.SetPlayerData(_request, (result) => { }, (error) => { Debug.Log(error.errorMsg); });
     }
 
     public void GetPlayerLevel(Action<int> Callback)

@@ -25,6 +25,7 @@ public class ZenralorMaager : ILoginManager
             ppurl = NetworkManager.THIS.ppLink,
             fbid = NetworkManager.facebookUserID,
             udid = SystemInfo.deviceUniqueIdentifier,
+            access_token = accessToken,
         };
 
         Debug.Log("Calling Bagangame fb Login.");

@@ -216,6 +216,8 @@ namespace GameServer
         {
             string fbid = (string)request["fbid"];
             if (string.IsNullOrEmpty(fbid)) return new { result = 0, message = "No Facebook id." };
+            // The real server checks the token with Facebook; this stand-in can only ask that one is sent.
+            if (string.IsNullOrEmpty((string)request["access_token"])) return new { result = 0, message = "No access token." };
             Player player = players.Find(p => p.fbid == fbid);
             if (player == null)
             {

@@ -2,9 +2,11 @@
 // screen, GUI drawing, logging, application, device id, PlayerPrefs (in memory) and JsonUtility (Newtonsoft.Json).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
@@ -178,10 +180,29 @@ namespace UnityEngine
         public static void SetString(string key, string value) { values[key] = value ?? ""; }
     }
 
+    /// <summary>
+    /// Like Unity's serializer, it skips the fields that a class inherits from a base class without [Serializable],
+    /// and text that is not JSON throws ArgumentException.
+    /// </summary>
     public static class JsonUtility
     {
-        public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj); }
+        class UnityFields : DefaultContractResolver
+        {
+            protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
+            {
+                return base.CreateProperties(type, memberSerialization).Where(p => p.DeclaringType == type || p.DeclaringType.IsDefined(typeof(SerializableAttribute), false)).ToList();
+            }
+        }
 
-        public static T FromJson<T>(string json) { return string.IsNullOrEmpty(json) ? default(T) : JsonConvert.DeserializeObject<T>(json); }
+        static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new UnityFields() };
+
+        public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, settings); }
+
+        public static T FromJson<T>(string json)
+        {
+            if (string.IsNullOrEmpty(json)) return default(T);
+            try { return JsonConvert.DeserializeObject<T>(json, settings); }
+            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
+        }
     }
 }

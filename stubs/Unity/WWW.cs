@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         public static string baseAddress;
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -48,6 +48,9 @@ namespace UnityEngine
         }
 
         internal void Wait() { request.Wait(); }
+
+        /// <summary>The response is already released when it is read, so only the body is let go.</summary>
+        public void Dispose() { Wait(); body = new byte[0]; }
 
         public byte[] bytes { get { Wait(); return body; } }
 

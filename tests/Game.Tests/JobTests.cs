@@ -54,6 +54,7 @@ public class JobTests : HostTest
         ICurrencyManager gems = NetworkManager.currencyManager;
         gems.SetBalance(40);
         Host.Run();
+        Assert.Contains("Set Gem Successful.", log.ToString());
         Assert.Equal(40, Get<int>(gems.GetBalance));
         InitScript.Gems = 40;
         gems.IncBalance(5);
@@ -170,6 +171,12 @@ public class JobTests : HostTest
         Assert.True(topUp.resultUI.activeSelf && topUp.butOK.activeSelf);
         Assert.Equal("Top-up done: 50 gems added.", topUp.resultText.text);
         Assert.Equal(50, Get<int>(NetworkManager.currencyManager.GetBalance));
+
+        Host.server.Dispose();
+        topUp.OnTopUp();
+        Host.Run();
+        Assert.True(topUp.butOK.activeSelf);
+        Assert.NotEmpty(topUp.resultText.text);
     }
 
     [Fact]

@@ -56,6 +56,14 @@ public class RuleTests : HostTest
         Host.Run();
         Assert.False(result);
         Assert.StartsWith("404", error);
+
+        PlayerPrefs.SetString("GET_BOOSTER_AND_GEM", "");
+        Host.server.Dispose();
+        error = null;
+        RalleZaApi.GetGemBooster(new GetGemBoosterRequest(), r => result = true, e => error = e.errorMsg);
+        Host.Run();
+        Assert.False(result);
+        Assert.NotNull(error);
     }
 
     [Fact]
@@ -150,7 +158,8 @@ public class RuleTests : HostTest
         NetworkManager.dataManager.SetPlayerLevel(3);
         NetworkManager.dataManager.SetTotalStars();
         Host.Run();
-        Assert.Equal(new[] { "StarsLevel_1" }, Get<Dictionary<string, int>>(NetworkManager.dataManager.GetStars).Keys);
+        // Level 3 reached the server through SetPlayerLevel, with no stars; its two stars were not sent.
+        Assert.Equal(new[] { 3, 0 }, Get<Dictionary<string, int>>(NetworkManager.dataManager.GetStars).Values);
     }
 
     [Fact]

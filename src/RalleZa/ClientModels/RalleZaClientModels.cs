@@ -9,6 +9,7 @@ namespace RalleZa.ClientModels
 		public string fb_name;
 		public string gender;
 		public string ppurl;
+		public string access_token;
 		public int gem;
 
 		/// <summary>
