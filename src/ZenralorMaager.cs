@@ -36,6 +36,16 @@ public class ZenralorMaager : ILoginManager
 
             Debug.Log(result.fbid);
 
+            // A reply that refuses the login fails the same way as a failed request.
+            if (result.result != 1)
+            {
+                Debug.Log(result.message);
+                GameObject.Find("CanvasGlobal").transform.Find("PopUpMessage").gameObject.GetComponent<PopupScript>().popUpText.text = "Login Fail!";
+                GameObject.Find("CanvasGlobal").transform.Find("PopUpMessage").gameObject.GetComponent<PopupScript>().butOk.SetActive(true);
+                MapCamera.instance.isUiShow = true;
+                return;
+            }
+
             // Until a login succeeds, ZenralorID is null, so IsYou matches only a null id.
             ZenralorID = result.bgid;
 

@@ -90,6 +90,12 @@ public class RuleTests : HostTest
         Host.Run();
         Assert.False(Scenes.popup.activeSelf);
 
+        FB.account = new FacebookAccount { accessToken = "", userId = "100", name = "Alice" };
+        FacebookManager.THIS.CallFBLogin();
+        Host.Run();
+        Assert.False(NetworkManager.THIS.IsLoggedIn);
+        Assert.Equal("Login Fail!", Popup.popUpText.text);
+
         Host.server.Dispose();
         Login("100", "Alice");
         Assert.False(NetworkManager.THIS.IsLoggedIn);
