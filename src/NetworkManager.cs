@@ -30,7 +30,7 @@ public class NetworkManager : MonoBehaviour
         THIS = this;
         if (NetworkController.instance.useZenralorNetwork)
         {
-            loginManager = new ZenralorMaager();
+            loginManager = new ZenralorLoginManager();
             dataManager = new ZenralorDataManager();
             currencyManager = new ZenralorCurrencyManager();
             friendsManager = new ZenralorFriendManager();

@@ -2,11 +2,11 @@ using UnityEngine;
 
 using RalleZa.ClientModels;
 
-public class ZenralorMaager : ILoginManager
+public class ZenralorLoginManager : ILoginManager
 {
     public string ZenralorID;
 
-    public ZenralorMaager()
+    public ZenralorLoginManager()
     {
 
     }
