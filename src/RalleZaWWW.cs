@@ -50,7 +50,7 @@ public class RalleZaWWW : MonoBehaviour
 
 	//Make Zenralor API Call to SERVER
 	protected internal static void MakeApiCall<TResult>(
-		RalleZaWWW.LinkType loginType, 
+		RalleZaWWW.LinkType linkType, 
         RalleZaCommonRequest request, 
         Action<TResult> result, 
         Action<LoginError> error) 
@@ -58,7 +58,7 @@ public class RalleZaWWW : MonoBehaviour
 	{
 		// Ensures a coroutine host exists before the first call.
 		Init ();
-		instance.StartCoroutine (Post(loginType, request, result, error));
+		instance.StartCoroutine (Post(linkType, request, result, error));
 	}
 
 	//For Basic Authentication
@@ -72,7 +72,7 @@ public class RalleZaWWW : MonoBehaviour
 
 	//Build Link and Request and Response
     public static IEnumerator Post<TResult>(
-		RalleZaWWW.LinkType loginType, 
+		RalleZaWWW.LinkType linkType, 
         RalleZaCommonRequest request, 
         Action<TResult> result, 
         Action<LoginError> error) 
@@ -84,7 +84,7 @@ public class RalleZaWWW : MonoBehaviour
 		// the call was made.
 		string jsonString = JsonUtility.ToJson(request);
 		Debug.Log(jsonString);
-		string link = GetFullLink (loginType);
+		string link = GetFullLink (linkType);
 		
 		// An empty link means no endpoint is stored yet, so the central config is fetched first
 		// and the link is read again.
@@ -171,7 +171,7 @@ public class RalleZaWWW : MonoBehaviour
 			PlayerPrefs.SetString ("NOTIC_LIST", updateResult.notice_lists);
 
 			// Reads the link again from the PlayerPrefs values written just above.
-			link = GetFullLink (loginType);
+			link = GetFullLink (linkType);
 		}
 
 		string basic = Authenticate ("YOUR_API_USER", "YOUR_API_PASSWORD");

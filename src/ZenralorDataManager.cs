@@ -322,7 +322,7 @@ public class ZenralorDataManager : IDataManager
     /// Only the entry whose userID matches the signed-in user is changed; if none matches, nothing
     /// happens.
     /// </summary>
-    private void UpdatePlayerScoreFoLeadboard(int score)
+    private void UpdatePlayerScoreForLeadboard(int score)
     {
         LeadboardPlayerData _data = NetworkManager.leadboardList.Find(bk => bk.userID == NetworkManager.UserID);
         

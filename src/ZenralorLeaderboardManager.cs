@@ -21,8 +21,8 @@ public class ZenralorLeaderboardManager : MonoBehaviour
     {
         Debug.Log("Getting level rank leader board data from server.");
         // The request object is sent with no fields set.
-        var loginRequest = new RalleZa.ClientModels.LeaderboardLevelRankRequest();
-        RalleZaApi.GetLevelRankLeaderboard(loginRequest, OnSuccess, OnError);
+        var request = new RalleZa.ClientModels.LeaderboardLevelRankRequest();
+        RalleZaApi.GetLevelRankLeaderboard(request, OnSuccess, OnError);
 
         // Copies each entry into a new list before handing it to the caller; the callback runs
         // only on success.
@@ -58,8 +58,8 @@ public class ZenralorLeaderboardManager : MonoBehaviour
     {
         Debug.Log("Getting score rank leader board data from server.");
         // Same flow as the level leaderboard, with score and total stars added.
-        var loginRequest = new RalleZa.ClientModels.LeaderboardScoreRankRequest();
-        RalleZaApi.GetScoreRankLeaderboard(loginRequest, OnSuccess, OnError);
+        var request = new RalleZa.ClientModels.LeaderboardScoreRankRequest();
+        RalleZaApi.GetScoreRankLeaderboard(request, OnSuccess, OnError);
 
         // With an empty leaderboard the callback still runs with an empty list.
         void OnSuccess(RalleZa.ClientModels.leaderboardScoreRankResult result)
