@@ -197,10 +197,7 @@ public class UpdateRequest {
 	public string udid;
 }
 
-/// <summary>
-/// SerializeField is a field attribute; JsonUtility still reads the public fields of this class.
-/// </summary>
-[SerializeField]
+[System.Serializable]
 public class UpdateResult {
 	public int result;
 	public string message;

@@ -115,7 +115,7 @@ public class RalleZaWWW : MonoBehaviour
 			if (cwww.error != null)
 			{
 				LoginError centralError = new LoginError();
-				centralError.errorMsg = cwww.error.ToString();
+				centralError.errorMsg = cwww.error;
 				cwww.Dispose();
 				error(centralError);
 				yield break;
@@ -196,7 +196,7 @@ public class RalleZaWWW : MonoBehaviour
         if (www.error != null)
         {
             LoginError e = new LoginError();
-            e.errorMsg = www.error.ToString();
+            e.errorMsg = www.error;
             www.Dispose();
             error(e);
             yield break;

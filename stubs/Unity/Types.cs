@@ -135,11 +135,6 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.All)]
-    public class SerializeField : Attribute
-    {
-    }
-
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
